@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class RestartButton : MonoBehaviour {
+	
+	public void restartGame() {		
+		Application.LoadLevel (Application.loadedLevel);
+	}
+	
+}
