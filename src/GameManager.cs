@@ -126,7 +126,7 @@ public class GameManager : MonoBehaviour {
 		// Analytics for level reset
 		AnalyticsManager.instance.sendEndGameAnalytics(score, levelNumber, purpleDragonCount , greenDragonCount, 
 			goldDragonCount, greenPoisonCount, blueBombCount, fireballCount, warlockCount, GlobalDataScript.isHardcoreGame);
-		manageHighscore(score);
+		manageHighscoreStatic(score);
 		Application.LoadLevel (Application.loadedLevel);
 	}
 
@@ -137,7 +137,7 @@ public class GameManager : MonoBehaviour {
 	public void returnToMenuWithAnalytics() {
 		AnalyticsManager.instance.sendEndGameAnalytics(score, levelNumber, purpleDragonCount , greenDragonCount, 
 			goldDragonCount, greenPoisonCount, blueBombCount, fireballCount, warlockCount, GlobalDataScript.isHardcoreGame);
-		manageHighscore(score);	
+		manageHighscoreStatic(score);	
 		Application.LoadLevel ("menu");
 	}
 
@@ -223,7 +223,7 @@ public class GameManager : MonoBehaviour {
 			}
 				
 			// Avoid two special items being spawned simultaneously and avoid more than 3 lives.
-			if (!powerUpApplied || (objectToDrop.tag != "2xmult" && objectToDrop.tag != "magnet" && objectToDrop.tag != "shield")) {
+			if (!powerUpApplied || (objectToDrop.tag != "2xmultiplier" && objectToDrop.tag != "magnet" && objectToDrop.tag != "shield")) {
 				if (lives >= 3 && objectToDrop.tag == "life") {
 					continue;
 				}											
@@ -283,15 +283,15 @@ public class GameManager : MonoBehaviour {
 				incrementLevel (3);
 			} else if (score >= 45 && score < 80 && levelNumber <= 3) {
 				incrementLevel (4);
-			} else if (score >= 80 && levelNumber < 110) {
+			} else if (score >= 80 && score < 110) {
 				incrementLevel (5);
-			} else if (score >= 110 && levelNumber < 160) {
+			} else if (score >= 110 && score < 160) {
 				incrementLevel (6);
-			} else if (score >= 160 && levelNumber < 220) {
+			} else if (score >= 160 && score < 220) {
 				incrementLevel (7);
-			} else if (score >= 220 && levelNumber < 280) {
+			} else if (score >= 220 && score < 280) {
 				incrementLevel (8);
-			} else if (score >= 280 && levelNumber < 350) {
+			} else if (score >= 280 && score < 350) {
 				incrementLevel (9);
 			} else if (score >= 350) {
 				incrementLevel (10);
@@ -314,7 +314,7 @@ public class GameManager : MonoBehaviour {
 		// Analytics for level reset
 		AnalyticsManager.instance.sendEndGameAnalytics(score, levelNumber, purpleDragonCount , greenDragonCount, 
 			goldDragonCount, greenPoisonCount, blueBombCount, fireballCount, warlockCount, GlobalDataScript.isHardcoreGame);
-		manageHighscoreStatic (score);
+		manageHighscoreStatic(score);
 		gameOverScreenStatic.SetActive (true);
 		if (GlobalDataScript.isHardcoreGame) {
 			finalScoreTextFieldStatic.text = "Insane Mode Score: " + score;

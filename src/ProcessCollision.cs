@@ -70,6 +70,9 @@ public class ProcessCollision : MonoBehaviour {
 		else if (collision.tag == "2xmultiplier" && GameManager.powerUpApplied == false) {
 			GameManager.beginMultiplier (2, 10f);
 		} 
+		else if (collision.tag == "magnet" && GameManager.powerUpApplied == false) {
+			GameManager.beginMagnetism (10f);
+		}
 		else if (collision.tag == "villain" && !GameManager.shieldEnabled) {
 			objectWillDestroyItself = true;
 			GameManager.warlockCount++;
