@@ -29,7 +29,7 @@ namespace UnityEngine {
 		public Vector2 size = Vector2.one;
 
 		public Bounds bounds {
-			get { return new Bounds { center = transform.position, extents = new Vector2 (size.x / 2, size.y / 2) }; }
+			get { return new Bounds { extents = new Vector2 (size.x / 2, size.y / 2) }; }
 		}
 	}
 

@@ -34,7 +34,7 @@ namespace UnityEngine {
 	}
 
 	public struct Bounds {
-		public Vector3 center, extents;
+		public Vector3 extents;
 	}
 
 	public struct Color {

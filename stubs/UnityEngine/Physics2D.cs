@@ -55,8 +55,7 @@ namespace UnityEngine {
 
 	public class Rigidbody2D : Component {
 		public bool isKinematic;
-		public float gravityScale = 1;
-		public Vector2 velocity;
+		Vector2 velocity;
 		Vector2? target;
 
 		public void MovePosition (Vector2 position) {
@@ -68,7 +67,7 @@ namespace UnityEngine {
 				transform.position = (Vector2)target;
 				target = null;
 			} else if (!isKinematic) {
-				velocity.y += Physics2D.gravity.y * gravityScale * dt;
+				velocity.y += Physics2D.gravity * dt;
 				transform.position = transform.position + (Vector3)(velocity * dt);
 			}
 		}
@@ -79,7 +78,7 @@ namespace UnityEngine {
 	}
 
 	public static class Physics2D {
-		public static Vector2 gravity = new Vector2 (0, -9.81f);
+		internal const float gravity = -9.81f;
 		static HashSet<Tuple<Collider2D, Collider2D>> ignored = new HashSet<Tuple<Collider2D, Collider2D>> ();
 		static HashSet<Tuple<Collider2D, Collider2D>> touching = new HashSet<Tuple<Collider2D, Collider2D>> ();
 
