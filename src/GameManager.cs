@@ -260,7 +260,7 @@ public class GameManager : MonoBehaviour {
 		// Decrement a value from the current number of lives
 		lives -= decrement;
 		livesTextStatic.text = "x " + lives;
-		if (lives <= 0) {
+		if (lives <= 0 && !endGameAnalyticsHaveBeenSent) {
 			endCurrentGame ();
 		}
 	}
@@ -283,15 +283,15 @@ public class GameManager : MonoBehaviour {
 				incrementLevel (3);
 			} else if (score >= 45 && score < 80 && levelNumber <= 3) {
 				incrementLevel (4);
-			} else if (score >= 80 && score < 110) {
+			} else if (score >= 80 && score < 110 && levelNumber <= 4) {
 				incrementLevel (5);
-			} else if (score >= 110 && score < 160) {
+			} else if (score >= 110 && score < 160 && levelNumber <= 5) {
 				incrementLevel (6);
-			} else if (score >= 160 && score < 220) {
+			} else if (score >= 160 && score < 220 && levelNumber <= 6) {
 				incrementLevel (7);
-			} else if (score >= 220 && score < 280) {
+			} else if (score >= 220 && score < 280 && levelNumber <= 7) {
 				incrementLevel (8);
-			} else if (score >= 280 && score < 350) {
+			} else if (score >= 280 && score < 350 && levelNumber <= 8) {
 				incrementLevel (9);
 			} else if (score >= 350) {
 				incrementLevel (10);

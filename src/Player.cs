@@ -26,7 +26,7 @@ public class Player : MonoBehaviour {
                 // Work out whether we are within the drag zone and we should move the paddle appropriately
                 foreach (Touch touch in Input.touches) {
                     if (touch.phase == TouchPhase.Began || (touch.phase == TouchPhase.Stationary && newTouch)) {
-                        RaycastHit2D hit = Physics2D.Raycast (Camera.main.ScreenToWorldPoint (Input.GetTouch (0).position), Vector2.zero);
+                        RaycastHit2D hit = Physics2D.Raycast (Camera.main.ScreenToWorldPoint (touch.position), Vector2.zero);
                         if (hit.collider != null && hit.collider.tag == "dragzone") {
                             touchWithinDragZone = true;
                             newTouch = false;

@@ -254,6 +254,9 @@ public class GameTests : IDisposable {
 			Assert.Equal (level, GameManager.levelNumber);
 			Assert.Equal (spawnTimes [level - 2], GameManager.spawnTime);
 		}
+		drop ("poison1");
+		drop ("purple");
+		Assert.Equal (10, GameManager.levelNumber);
 	}
 
 	[Fact]
@@ -262,6 +265,7 @@ public class GameTests : IDisposable {
 		run ("tap Play", "wait 0.1");
 		drop ("gold");
 		loseAllLives ();
+		drop ("villain");
 		Assert.True (isOpen ("GameOverScreen"));
 		Assert.Equal ("Score: 20", label ("FinalScore").text);
 		Assert.Equal ("High score: 15", label ("HighScore").text);
