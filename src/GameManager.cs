@@ -314,7 +314,7 @@ public class GameManager : MonoBehaviour {
 		// Analytics for level reset
 		AnalyticsManager.instance.sendEndGameAnalytics(score, levelNumber, purpleDragonCount , greenDragonCount, 
 			goldDragonCount, greenPoisonCount, blueBombCount, fireballCount, warlockCount, GlobalDataScript.isHardcoreGame);
-		manageHighscoreStatic(score);
+		manageHighscoreStatic (score);
 		gameOverScreenStatic.SetActive (true);
 		if (GlobalDataScript.isHardcoreGame) {
 			finalScoreTextFieldStatic.text = "Insane Mode Score: " + score;
