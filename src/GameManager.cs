@@ -94,8 +94,8 @@ public class GameManager : MonoBehaviour {
 		Vector3 screenPosition = new Vector3(Screen.width, Screen.height, 0);
 		Vector3 worldWidth = cam.ScreenToWorldPoint(screenPosition);
 
-		Transform someTransform = objectToDrop.transform.FindChild("spriteRenderer");
-		float halfWidthOfSpawnedObject = someTransform.GetComponent<Renderer> ().bounds.extents.x;
+		Transform spriteRendererTransform = objectToDrop.transform.FindChild("spriteRenderer");
+		float halfWidthOfSpawnedObject = spriteRendererTransform.GetComponent<Renderer> ().bounds.extents.x;
 
 		maxWidth = worldWidth.x - halfWidthOfSpawnedObject;
 
