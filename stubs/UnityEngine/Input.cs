@@ -28,10 +28,6 @@ namespace UnityEngine {
 		// On a phone the mouse is the first touch.
 		public static Vector3 mousePosition { get; private set; }
 
-		public static Touch GetTouch (int index) {
-			return current [index];
-		}
-
 		public static bool GetKeyDown (KeyCode key) {
 			return pressed.Contains (key);
 		}
